@@ -1,0 +1,100 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class PanelCalibration : MonoBehaviour {
+	public UILabel 	Label;
+
+	private float 	thisTime;
+	
+	private float 	sampleRate;
+	private float 	nextRate;
+	private float 	maxRate;
+	
+	private List<float> ax;
+	private List<float> ay;
+
+	private float averagex;
+	private float averagey;
+
+	private bool 	readState;
+	
+	void OnEnable () {
+		StartCalibration();
+	}
+
+	/// <summary>
+	/// Samples the accelerometer every half second for five seconds from enabling.
+	/// </summary>
+	void StartCalibration () {
+		sampleRate 	= 0.5f;
+		nextRate 	= Time.time;
+		maxRate 	= nextRate + 5f;
+		
+		ax = new List<float>();
+		ay = new List<float>();
+
+		readState = true;
+		
+		thisTime = Time.time;
+	}
+	
+	void Update () {
+		if (readState){
+			ReadData();
+		}
+	}
+	
+
+	void ReadData(){
+		
+		if(Time.time > nextRate){
+			
+			nextRate = Time.time + sampleRate;
+			
+			ax.Add(Input.acceleration.x);
+			ay.Add(Input.acceleration.y);
+
+			// Seconds left for the countdown label, e.g. the first sample taken at start shows 5
+			// minus (0.5 minus 1), floored to 5.
+			float rest = 5.0f - (nextRate - 1 - thisTime);
+
+			rest = Mathf.Floor(rest);
+			
+			Label.text = Localization.instance.Get("Wait").ToString() + rest.ToString();
+
+		}
+		
+		// Once the next sample would land past the window, the averages become the calibration and
+		// the panel hides itself.
+		if (nextRate > maxRate){
+			averagex = GetAverage(ax);
+			averagey = GetAverage(ay);
+			
+			readState = false;
+
+			GameConfig.calibrationX = averagex;
+			GameConfig.calibrationY = averagey;
+			GameConfig.hasAskedForCalibration = true;
+			
+			print(averagex + " " + averagey);
+			
+			GUITools.SetActiveState(gameObject, false);
+		}
+	}
+	
+	/// <summary>
+	/// An empty list divides zero by zero and yields NaN.
+	/// </summary>
+	float GetAverage(List<float> l){ 
+		float result = 0;
+		
+		foreach(float v in l){
+			result += v;	
+		}
+		
+		result = result / l.Count;
+		
+		return result;
+		
+	} 	
+}
