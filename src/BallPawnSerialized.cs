@@ -16,7 +16,7 @@ public class BallPawnSerialized : BallPawn {
 		public float timestamp;
 		
 		/// <summary>
-		/// modType follows BallMod.ModType; NONE means no power-up.
+		/// modType follows BallMod.ModType; ModNone means no power-up.
 		/// </summary>
 		public int modType;		// Int type to avoid errors with BallMod enum empty
 		public float modStartTime;
@@ -54,7 +54,7 @@ public class BallPawnSerialized : BallPawn {
 		// A changed power-up is replaced; the same one only gets its start time synced.
 		if(newState.modType != getLastModType())
 		{
-			if(newState.modType == (int)BallMod.ModType.NONE)
+			if(newState.modType == (int)BallMod.ModType.ModNone)
 			{
 				removeMods();
 			}
@@ -65,7 +65,7 @@ public class BallPawnSerialized : BallPawn {
 				applyMod(mod, false);
 			}
 		}
-		else if(newState.modType != (int)BallMod.ModType.NONE)
+		else if(newState.modType != (int)BallMod.ModType.ModNone)
 		{
 			ballMods[ballMods.Count - 1].setStartTime(newState.modStartTime);
 		}

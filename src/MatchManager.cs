@@ -264,7 +264,7 @@ public class MatchManager : DragController, MatchInterface
   {
     fxManager.fxGameEnd();
 
-    List<Team> teams = teamManager.getTeams();
+    Team[] teams = teamManager.getTeams();
 
     // Assumes exactly two teams with the left team at index 0.
     Team teamLeft = teams[0];
@@ -310,7 +310,7 @@ public class MatchManager : DragController, MatchInterface
       // Offset that maps the sender's timestamp onto the host's match time.
       deltaTime = tmpTimestamp - (float)info.timestamp;
 
-      List<Team> teams = teamManager.getTeams();
+      Team[] teams = teamManager.getTeams();
       Team teamLeft = teams[0];
       Team teamRight = teams[1];
 

@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback of a dialog box button.
+/// </summary>
+public delegate void DialogBoxButtonDelegate();

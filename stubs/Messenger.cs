@@ -1,0 +1,10 @@
+// Stand-in for the Messenger event system: only its listener table and Cleanup, which the scripts call.
+using System;
+using System.Collections.Generic;
+
+public static class Messenger
+{
+	public static Dictionary<string, Delegate> eventTable = new Dictionary<string, Delegate>();
+
+	public static void Cleanup() { eventTable.Clear(); }
+}
