@@ -95,12 +95,13 @@ public static class Program
 			case "wait": Engine.Run(F(w[1])); break;
 			case "click":
 				if (!go.activeInHierarchy) Engine.Print(go.name + " is hidden");
-				else go.SendMessage("OnClick");
+				else { go.SendMessage("OnClick"); Engine.Step(); }
 				break;
 			case "slide":
 				UISlider slider = go.GetComponent<UISlider>();
 				slider.sliderValue = F(w[2]);
 				slider.ForceUpdate();
+				Engine.Step();
 				break;
 			case "touch":
 				Collider touched = go.GetComponent<Collider>();
@@ -187,6 +188,10 @@ public static class Program
 		if (label != null) s.Append(" text \"" + label.text + "\"");
 		UISprite sprite = go.GetComponent<UISprite>();
 		if (sprite != null) s.Append(" sprite " + sprite.spriteName);
+		UICheckbox box = go.GetComponent<UICheckbox>();
+		if (box != null) s.Append(box.isChecked ? " checked" : " unchecked");
+		UISlider slider = go.GetComponent<UISlider>();
+		if (slider != null) s.Append(" value " + slider.sliderValue.ToString("0.00", CultureInfo.InvariantCulture));
 		TextMesh mesh = go.GetComponent<TextMesh>();
 		if (mesh != null) s.Append(" text \"" + mesh.text + "\"");
 		Rigidbody body = go.GetComponent<Rigidbody>();

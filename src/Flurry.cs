@@ -14,8 +14,8 @@ public class Flurry {
 	
 	public static void OnApplicationQuit()
 	{
-		// Starts a session on quit.
-		FlurryAgent.Instance.onStartSession("YOUR_FLURRY_API_KEY");
+		// Ends the session on quit.
+		FlurryAgent.Instance.onEndSession();
 	}
 	
 	

@@ -74,14 +74,18 @@ public class GUIManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Forwards application lifecycle events to Flurry so analytics sessions close and pause with
+	/// Saves the settings when the app quits or goes to the background, and forwards application
+	/// lifecycle events to Flurry so analytics sessions close and pause with
 	/// the app.
 	/// </summary>
 	void OnApplicationQuit() {
+		GameConfig.savePrefs();
 		Flurry.OnApplicationQuit();
 	}
 	
 	void OnApplicationPause(bool pause) {
+		if (pause)
+			GameConfig.savePrefs();
 		Flurry.OnApplicationPause(pause);
 	}
 	

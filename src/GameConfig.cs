@@ -29,6 +29,11 @@ public class GameConfig {
   public static bool hasAskedForCalibration;
   public static float calibrationX;
   public static float calibrationY;
+
+  // Settings saved in an earlier run are read once, when the config is first used.
+  static GameConfig() {
+    loadPrefs();
+  }
   
   /// <summary>
   /// Builds the comma-joined match string a client reads with loadMatchConfig, for example

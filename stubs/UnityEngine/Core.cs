@@ -331,7 +331,7 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (GameObject go in objects) go.destroyed = true;
+			foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			objects.Clear(); destroyQueue.Clear(); coroutines.Clear();
 			Time.time = Time.deltaTime = 0; Time.timeScale = 1; Time.frameCount = 0; realTime = 0;
 			Input.touches = new Touch[0]; Input.acceleration = Vector3.zero; Input.keysUp.Clear();
