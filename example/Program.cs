@@ -196,7 +196,8 @@ public static class Program
 		if (mesh != null) s.Append(" text \"" + mesh.text + "\"");
 		Rigidbody body = go.GetComponent<Rigidbody>();
 		if (body != null) s.Append(" velocity " + body.velocity + " mass " + body.mass.ToString("0.00", CultureInfo.InvariantCulture));
-		Renderer r = go.GetComponent<Renderer>();
+		Renderer r = go.GetComponent<MeshRenderer>() ?? go.GetComponent<Renderer>();
+		if (r != null && !r.enabled) s.Append(" (not drawn)");
 		if (r != null && r.sharedMaterial != null && !r.sharedMaterial.color.Equals(Color.white)) s.Append(" colour " + r.sharedMaterial.color);
 		Engine.Print(s.ToString());
 		foreach (Transform child in t)

@@ -39,8 +39,8 @@ public class BallManager
 
   public void onGoal(BallPawn ballPawn, Team loosingTeam)
   {
-    // destroyBall acts only on the host and the list is never changed here, so the count seen next
-    // depends on code outside this class keeping it in sync.
+    // destroyBall acts only on the host, where it also drops the ball from the list at once, so
+    // needNewBall sees it gone before the object's destroy at the end of the frame.
     destroyBall(ballPawn);
 
     if(needNewBall())
@@ -123,6 +123,8 @@ public class BallManager
     //only host operation
     if(matchManager.isGameHost())
     {
+      balls.Remove(ball);
+
       if (matchManager.isNetworkGame())
         Network.Destroy(ball.gameObject);
 

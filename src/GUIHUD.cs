@@ -32,9 +32,9 @@ public class GUIHUD : MonoBehaviour {
 			uint localMin = 0;
 			uint localMinConst = 60;
 
-			// Exactly 60 seconds fails this test and shows as "00:60"; from 61 on, minutes split
-			// off, e.g. 135 gives 2 and 15, shown as "02:15".
-			if (localSec > localMinConst) {
+			// From 60 seconds on, minutes split off, e.g. 60 gives 1 and 0, shown as "01:00", and
+			// 135 gives 2 and 15, shown as "02:15".
+			if (localSec >= localMinConst) {
 				localMin = (uint)Mathf.Floor(localSec/localMinConst);
 				localSec -= localMin*localMinConst;
 			}

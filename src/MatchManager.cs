@@ -467,6 +467,8 @@ public class MatchManager : DragController, MatchInterface
     GetComponent<FXManager>().setCleanDestroy();
 
     GameConfig.statusGameType = GameStatus.InMainMenu;
+    // A paused match leaves with time stopped; the menu it goes to needs time running.
+    resumeGame();
   }
 
   public void pauseAndShowMenu()

@@ -15,13 +15,13 @@ public class PowerupManager
 
     foreach(SpawnPoint sp in sps)
     {
-      // Only neutral spawn points, with team id -1, spawn power-ups; the host creates them, but
-      // every peer removes the marker.
+      // Only neutral spawn points, with team id -1, spawn power-ups; the host creates them when
+      // power-ups are switched on, but every peer removes the marker.
       if (sp.teamID != -1)
         continue;
 
       //spawn power
-      if (matchManager.isGameHost())
+      if (matchManager.isGameHost() && GameConfig.powerups)
         sp.instantiate(matchManager.isNetworkGame());
 
       //destroy spawning asset

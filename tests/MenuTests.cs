@@ -35,8 +35,6 @@ public class MenuTests : SceneTest
 	[Fact]
 	public void M3_SelectStadiumListsMapsCyclesLimitsAndPlays()
 	{
-		GameConfig.scoreLimit = 5;
-		GameConfig.powerups = true;
 		Do("click GMenu_Main_ButtonMatch", "wait 0.1");
 		for (int i = 1; i <= 6; i++)
 		{
@@ -63,8 +61,6 @@ public class MenuTests : SceneTest
 	[Fact]
 	public void M4_HardwareSettingsSetTheConfigAndLayOutByPlace()
 	{
-		GameConfig.vibrate = GameConfig.camFixed = false;
-		GameConfig.shadowSoccer = true;
 		Do("click GMenu_Main_ButtonSettings", "slide GSlider_SoundVolume 0.3",
 			"click GCheckBox_Vibes", "click GCheckBox_Shadows", "click GCheckBox_CameraLock");
 		Assert.Equal(0.3f, GameConfig.volume);
@@ -95,7 +91,6 @@ public class MenuTests : SceneTest
 	[Fact]
 	public void M6_SettingsSurviveSceneLoadsAndARestart()
 	{
-		GameConfig.scoreLimit = 5;
 		Do("click GMenu_Main_ButtonSettings", "slide GSlider_SoundVolume 0.4", "click GMenu_SettingsHardware_ButtonBack",
 			"click GMenu_Main_ButtonMatch", "click ButtonLimit", "load Map_Farm", "load MainMenu", "quit");
 		Assert.Equal(0.4f, GameConfig.volume);

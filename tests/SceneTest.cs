@@ -20,6 +20,10 @@ public abstract class SceneTest : IDisposable
 		File.Delete(PlayerPrefs.path);
 		Engine.Out = output;
 		GameConfig.statusGameType = GameStatus.InMainMenu;
+		GameConfig.powerups = GameConfig.aimHelper = GameConfig.shadowSoccer = true;
+		GameConfig.camFixed = GameConfig.vibrate = false;
+		GameConfig.scoreLimit = 5;
+		GameConfig.calibrationX = GameConfig.calibrationY = 0;
 		Program.Start();
 	}
 
