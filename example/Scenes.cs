@@ -276,5 +276,6 @@ public static class Scenes
 		Make("SplashTextButton", null, typeof(SplashTextButton));
 		foreach (string name in new[] { "Button - SplashText1", "Button - SplashText2", "Button - Summary1", "Button - Summary2" }) Make(name, null);
 		Make("DialogBoxButtonTest", null, typeof(DialogBoxButtonTest));
+		Make("NetworkStartTime", null, typeof(NetworkStartTime));
 	}
 }

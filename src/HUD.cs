@@ -91,7 +91,7 @@ public class HUD : MonoBehaviour, HUDInterface {
 	}
 	
 	public void OnNetworkErrorCallback(){	
-		// matchManager is found in Awake and stays null if the scene has none.
-		matchManager.onExitGame();
+		// Leaves the match as the pause menu's Exit does, back to the main menu.
+		GUIManager.Instance.SendMessage("OnExitGame");
 	}
 }

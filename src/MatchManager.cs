@@ -319,15 +319,15 @@ public class MatchManager : DragController, MatchInterface
         if(outEvent)
           gameHUD.onOut();
 
-        // The HUD is told about a goal before the new scores are stored.
+        // The HUD is told about a goal, with the new score, before the new scores are stored.
         if (teamLeftScore != teamLeft.score)
         {
-          gameHUD.onGoal(0, teamLeft.score);
+          gameHUD.onGoal(0, teamLeftScore);
         }
 
         if (teamRightScore != teamRight.score)
         {
-          gameHUD.onGoal(1, teamRight.score);
+          gameHUD.onGoal(1, teamRightScore);
         }
       }
 
