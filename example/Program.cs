@@ -143,7 +143,9 @@ public static class Program
 				break;
 			case "send":
 				object arg = null;
-				if (w.Count > 3) arg = (object)Find(w[3]) ?? w[3];
+				// the argument: a field of that name on one of its scripts, an object, or the word
+				if (w.Count > 3) arg = UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)).Cast<Component>().Where(c => c.gameObject == go)
+					.Select(c => c.GetType().GetField(w[3])?.GetValue(c)).FirstOrDefault(v => v != null) ?? (object)Find(w[3]) ?? w[3];
 				go.SendMessage(w[2], arg);
 				break;
 			case "active": go.active = w[2] == "on"; break;

@@ -272,7 +272,8 @@ public static class Scenes
 		GameObject bounds = Make("bounds", null, typeof(BallBounds));
 		Box(bounds, Vector3.zero, new Vector3(22, 10, 32), true);
 		Music(false);
-		Make("SoundManager", null, typeof(SoundManager), typeof(MessengerHelper));
+		SoundManager sound = Make("SoundManager", null, typeof(SoundManager), typeof(MessengerHelper)).GetComponent<SoundManager>();
+		foreach (FieldInfo f in typeof(SoundManager).GetFields()) f.SetValue(sound, Clip(f.Name));
 		Make("SplashTextButton", null, typeof(SplashTextButton));
 		foreach (string name in new[] { "Button - SplashText1", "Button - SplashText2", "Button - Summary1", "Button - Summary2" }) Make(name, null);
 		Make("DialogBoxButtonTest", null, typeof(DialogBoxButtonTest));

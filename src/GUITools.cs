@@ -48,10 +48,9 @@ public class GUITools {
 	/// second, then hides go1 through SetOut.
 	/// </summary>
 	public static void SwapPanel(GameObject go1, GameObject go2) {
-		// SetOut is sent to go2 on completion, so go2 needs a TweenStopPanel; adding it to go1
-		// only helps when both are the same object.
-		if (go1.GetComponent<TweenStopPanel>() == null) {
-			go1.AddComponent<TweenStopPanel>();
+		// SetOut is sent to go2 on completion, so go2 carries the TweenStopPanel.
+		if (go2.GetComponent<TweenStopPanel>() == null) {
+			go2.AddComponent<TweenStopPanel>();
 		}
 		
 		SetActiveState(go2,true);
