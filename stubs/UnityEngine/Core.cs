@@ -327,7 +327,6 @@ namespace UnityEngine
 		public static void Print(string line) { Out.WriteLine(line); }
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 		public static GameObject Prefab(GameObject go) { go.template = true; return go; }
-		public static bool IsActive(GameObject go) { return go.activeInHierarchy; }
 
 		public static void Reset()
 		{
@@ -436,7 +435,7 @@ namespace UnityEngine
 			return (Object[])typed;
 		}
 
-		static List<GameObject> Subtree(GameObject root)
+		internal static List<GameObject> Subtree(GameObject root)
 		{
 			List<GameObject> all = new List<GameObject> { root };
 			for (int i = 0; i < all.Count; i++) all.AddRange(all[i].transform.children.Select(t => t.gameObject));

@@ -103,7 +103,7 @@ namespace UnityEngine
 		// A copy whose NetworkViews have isMine as given (already during Awake), then OnNetworkInstantiate to each of its scripts.
 		static Object Spawn(Object prefab, Vector3 position, Quaternion rotation, bool mine, NetworkPlayer sender)
 		{
-			List<NetworkView> views = Tree(Engine.GameObjectOf(prefab)).SelectMany(g => g.components.OfType<NetworkView>()).ToList();
+			List<NetworkView> views = Engine.Subtree(Engine.GameObjectOf(prefab)).SelectMany(g => g.components.OfType<NetworkView>()).ToList();
 			bool[] was = views.Select(v => v.isMine).ToArray();
 			Object copy;
 			try
@@ -112,18 +112,11 @@ namespace UnityEngine
 				copy = Object.Instantiate(prefab, position, rotation);
 			}
 			finally { for (int i = 0; i < views.Count; i++) views[i].isMine = was[i]; }
-			foreach (GameObject g in Tree(Engine.GameObjectOf(copy)))
+			foreach (GameObject g in Engine.Subtree(Engine.GameObjectOf(copy)))
 				foreach (Component c in g.components.ToArray())
 					if (c is MonoBehaviour && !c.destroyed)
 						Engine.Call(c, "OnNetworkInstantiate", new NetworkMessageInfo { timestamp = time, sender = sender, networkView = g.GetComponent<NetworkView>() });
 			return copy;
-		}
-
-		static List<GameObject> Tree(GameObject root)
-		{
-			List<GameObject> all = new List<GameObject> { root };
-			for (int i = 0; i < all.Count; i++) all.AddRange(all[i].transform.children.Select(t => t.gameObject));
-			return all;
 		}
 
 		// The method an RPC reaches: one taking argCount parameters plus a NetworkMessageInfo, or exactly argCount.
