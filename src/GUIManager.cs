@@ -75,8 +75,7 @@ public class GUIManager : MonoBehaviour {
 
 	/// <summary>
 	/// Saves the settings when the app quits or goes to the background, and forwards application
-	/// lifecycle events to Flurry so analytics sessions close and pause with
-	/// the app.
+	/// lifecycle events to Flurry so analytics sessions close and pause with the app.
 	/// </summary>
 	void OnApplicationQuit() {
 		GameConfig.savePrefs();
