@@ -202,6 +202,7 @@ namespace UnityEngine
 		internal string name;
 		internal bool done;
 		internal int frame;
+		internal float resumeAt;
 	}
 	public sealed class WaitForSeconds : YieldInstruction
 	{
@@ -397,11 +398,10 @@ namespace UnityEngine
 				co.frame = Time.frameCount;
 				if (!co.routine.MoveNext()) { co.done = true; return; }
 				WaitForSeconds w = co.routine.Current as WaitForSeconds;
-				if (w != null) coroutinesWait[co] = Time.time + w.seconds;
+				if (w != null) co.resumeAt = Time.time + w.seconds;
 			}
 			catch (Exception e) { co.done = true; Report(e); }
 		}
-		static readonly Dictionary<Coroutine, float> coroutinesWait = new Dictionary<Coroutine, float>();
 		static void Resume(Func<object, bool> ready)
 		{
 			foreach (Coroutine co in coroutines.ToArray())
@@ -410,12 +410,12 @@ namespace UnityEngine
 				if (!co.owner || !co.owner.gameObject.activeInHierarchy) { coroutines.Remove(co); continue; }
 				object y = co.routine.Current;
 				bool go;
-				if (y is WaitForSeconds) go = coroutinesWait[co] <= Time.time;
+				if (y is WaitForSeconds) go = co.resumeAt <= Time.time;
 				else if (y is Coroutine) go = ((Coroutine)y).done;
 				else go = ready(y) && (y != null || co.frame < Time.frameCount);
 				if (!go) continue;
 				Advance(co);
-				if (co.done) { coroutines.Remove(co); coroutinesWait.Remove(co); }
+				if (co.done) coroutines.Remove(co);
 			}
 		}
 
