@@ -4,7 +4,6 @@ using Xunit;
 
 public class MatchTests : SceneTest
 {
-	static T[] All<T>() where T : Object { return (T[])Object.FindObjectsOfType(typeof(T)); }
 	static BallPawn Ball() { return All<BallPawn>().Single(); }
 	static Vector3 At(string path) { return Find(path).transform.position; }
 	static bool Upright(string path) { return Mathf.Abs(Find(path).transform.rotation.w) > 0.9999f; }

@@ -5,7 +5,6 @@ using Xunit;
 
 public class NetworkTests : SceneTest
 {
-	static T[] All<T>() where T : Object { return (T[])Object.FindObjectsOfType(typeof(T)); }
 	static string[] Arrivals(int team)
 	{
 		int side = team == 0 ? 1 : -1;

@@ -36,6 +36,7 @@ public abstract class SceneTest : IDisposable
 	}
 
 	protected static GameObject Find(string path) { return Program.Find(path); }
+	protected static T[] All<T>() where T : UnityEngine.Object { return (T[])UnityEngine.Object.FindObjectsOfType(typeof(T)); }
 	protected static bool Shown(string path) { return Find(path).activeInHierarchy; }
 	protected static string Text(string path) { return Find(path).GetComponent<UILabel>().text; }
 
