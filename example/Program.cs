@@ -95,10 +95,11 @@ public static class Program
 			case "wait": Engine.Run(F(w[1])); break;
 			case "click":
 				if (!go.activeInHierarchy) Engine.Print(go.name + " is hidden");
-				else { go.SendMessage("OnClick"); Engine.Step(); }
+				else { Engine.RunStarts(); go.SendMessage("OnClick"); Engine.Step(); }
 				break;
 			case "slide":
 				UISlider slider = go.GetComponent<UISlider>();
+				Engine.RunStarts();
 				slider.sliderValue = F(w[2]);
 				slider.ForceUpdate();
 				Engine.Step();
@@ -201,6 +202,8 @@ public static class Program
 		Renderer r = go.GetComponent<MeshRenderer>() ?? go.GetComponent<Renderer>();
 		if (r != null && !r.enabled) s.Append(" (not drawn)");
 		if (r != null && r.sharedMaterial != null && !r.sharedMaterial.color.Equals(Color.white)) s.Append(" colour " + r.sharedMaterial.color);
+		GUITexture texture = go.GetComponent<GUITexture>();
+		if (texture != null) s.Append((texture.enabled ? " drawn" : " (not drawn)") + " colour " + texture.color);
 		Engine.Print(s.ToString());
 		foreach (Transform child in t)
 			if (child.gameObject.activeInHierarchy) Show(child.gameObject, indent + "  ");

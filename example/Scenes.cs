@@ -193,8 +193,9 @@ public static class Scenes
 		Make("ContainerDialogBox", gui.GPanelContainer, typeof(DialogBoxContainer)).GetComponent<DialogBoxContainer>().prefab = dialog;
 
 		GameObject cam = Make("Main Camera", null, typeof(Camera), typeof(CameraController));
-		cam.transform.position = new Vector3(0, 100, -50);
-		cam.transform.rotation = Quaternion.LookRotation(-cam.transform.position);
+		// straight above the field looking down, the screen's right along the field (+z), its up along -x
+		cam.transform.position = new Vector3(0, 100, 0);
+		cam.transform.rotation = Quaternion.LookRotation(-Vector3.up, -Vector3.right);
 
 		GameObject shadow = Billboard("Shadow", typeof(Shadow));
 		GameObject force = Billboard("ForceIndicator", typeof(ForceIndicator));

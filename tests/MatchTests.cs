@@ -185,10 +185,13 @@ public class MatchTests : SceneTest
 		GameConfig.camFixed = true;
 		Do("wait 3");
 		Vector3 locked = At("Main Camera");
+		Ray view = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
+		RaycastHit ground;
+		Assert.True(Physics.Raycast(view, out ground, float.MaxValue, 1 << 9) && ground.point.magnitude < 0.5f);
 		Do("tilt -0.4 0", "wait 1");
 		Assert.True(locked == At("Main Camera"));
 		Do("leave bounds ball(Clone)", "wait 0.1");
 		Assert.NotEqual(locked, At("Main Camera"));
-		Assert.True(Find("Flash").GetComponent<GUITexture>().enabled);
+		Assert.Contains("Flash drawn colour RGBA(1.000, 1.000, 1.000, 0.2", Do("show Flash"));
 	}
 }

@@ -73,6 +73,8 @@ public class MenuTests : SceneTest
 		Assert.True(Shown("ContainerUp"));
 		Assert.False(Shown("ContainerDown"));
 		Assert.Equal(new Vector3(0, -50, 0), Find("ContainerUp").transform.localPosition);
+		Do("click GCheckBox_CameraLock");
+		Assert.False(GameConfig.camFixed);
 	}
 
 	[Fact]

@@ -112,6 +112,7 @@ public class NetworkTests : SceneTest
 		Host();
 		Do("drop", "wait 0.1");
 		Assert.Equal("The other player's connection was lost.", Text("DialogBoxInstance/DialogBoxPrefab(Clone)/Label"));
+		Assert.DoesNotContain(All<SoccerPawn>(), p => p.name.StartsWith("soccer-t1-"));
 		string said = Do("click ScreenDialogBox_ButtonOk", "wait 0.1");
 		Assert.Contains("[net] disconnect", said);
 		Assert.Contains("[net] unregister host", said);

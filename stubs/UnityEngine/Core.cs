@@ -382,7 +382,8 @@ namespace UnityEngine
 				foreach (Component c in go.components.ToArray())
 					if (c is Behaviour && !c.destroyed && ((Behaviour)c).enabled && ((Behaviour)c).awoken && go.activeInHierarchy) yield return (Behaviour)c;
 		}
-		static void RunStarts() { foreach (Behaviour b in Live()) if (!b.started) { b.started = true; Call(b, "Start"); } }
+		/// <summary>Start to each shown script that has not had it.</summary>
+		public static void RunStarts() { foreach (Behaviour b in Live()) if (!b.started) { b.started = true; Call(b, "Start"); } }
 		static void Broadcast(string message) { foreach (Behaviour b in Live()) if (b.started) Call(b, message); }
 
 		internal static Coroutine Start(Coroutine co)
@@ -582,13 +583,13 @@ namespace UnityEngine
 				(argCount == 1 ? found.FirstOrDefault(m => m.GetParameters().Length == 0) : null);
 		}
 
-		/// <summary>Sends a message to one component; an exception in the script is printed, as the engine logs it.</summary>
+		/// <summary>Sends a message to one component; an exception in the script, or an argument it cannot take, is printed, as the engine logs it.</summary>
 		public static object Call(Object target, string name, params object[] args)
 		{
 			MethodInfo m = FindMethod(target.GetType(), name, args.Length);
 			if (m == null) return null;
 			try { return m.Invoke(target, m.GetParameters().Length == 0 ? null : args); }
-			catch (TargetInvocationException e) { Report(e.InnerException); return null; }
+			catch (Exception e) { Report(e is TargetInvocationException ? e.InnerException : e); return null; }
 		}
 
 		static void Report(Exception e)

@@ -97,8 +97,19 @@ namespace UnityEngine
 		public static void Destroy(GameObject gameObject) { Object.Destroy(gameObject); }
 		public static void RemoveRPCsInGroup(int group) { Engine.Print("[net] remove rpcs in group " + group); }
 		public static void RemoveRPCs(NetworkPlayer playerToRemove) { Engine.Print("[net] remove rpcs of player " + playerToRemove); }
-		public static void DestroyPlayerObjects(NetworkPlayer playerToDestroy) { Engine.Print("[net] destroy objects of player " + playerToDestroy); }
+		public static void DestroyPlayerObjects(NetworkPlayer playerToDestroy)
+		{
+			Engine.Print("[net] destroy objects of player " + playerToDestroy);
+			foreach (KeyValuePair<GameObject, int> made in instantiated.Where(p => p.Value == playerToDestroy.index).ToArray())
+			{
+				Object.Destroy(made.Key);
+				instantiated.Remove(made.Key);
+			}
+		}
 		public static void Disconnect() { peerType = NetworkPeerType.Disconnected; Engine.Print("[net] disconnect"); }
+
+		// Each Network.Instantiate's copy here, with the player who made it.
+		static readonly Dictionary<GameObject, int> instantiated = new Dictionary<GameObject, int>();
 
 		// A copy whose NetworkViews have isMine as given (already during Awake), then OnNetworkInstantiate to each of its scripts.
 		static Object Spawn(Object prefab, Vector3 position, Quaternion rotation, bool mine, NetworkPlayer sender)
@@ -112,6 +123,7 @@ namespace UnityEngine
 				copy = Object.Instantiate(prefab, position, rotation);
 			}
 			finally { for (int i = 0; i < views.Count; i++) views[i].isMine = was[i]; }
+			instantiated[Engine.GameObjectOf(copy)] = sender.index;
 			foreach (GameObject g in Engine.Subtree(Engine.GameObjectOf(copy)))
 				foreach (Component c in g.components.ToArray())
 					if (c is MonoBehaviour && !c.destroyed)
@@ -157,7 +169,7 @@ namespace UnityEngine
 		// Engine's part (for the example):
 		static NetworkPlayer other { get { return new NetworkPlayer(isClient ? 0 : 1); } }
 
-		public static void Reset() { peerType = NetworkPeerType.Disconnected; }
+		public static void Reset() { peerType = NetworkPeerType.Disconnected; instantiated.Clear(); }
 
 		// The other side's RPC arriving: text args converted to the parameter types, called on every script of go that has the method.
 		public static void DeliverRPC(GameObject go, string method, string[] args)
