@@ -1,4 +1,4 @@
-// Stand-in for the Messenger event system: only its listener table and Cleanup, which the scripts call.
+// Stand-in for the Messenger event system: only Cleanup, which the scripts call, and the listener table it clears.
 using System;
 using System.Collections.Generic;
 

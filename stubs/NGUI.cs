@@ -53,7 +53,7 @@ public class UISlider : MonoBehaviour
 
 public class UIGrid : MonoBehaviour
 {
-	public float cellWidth = 200f, cellHeight = 200f;
+	public float cellWidth = 200f;
 
 	/// <summary>Lays the children out along x in name order, one cell apart.</summary>
 	public void Reposition()

@@ -15,13 +15,11 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool isPlaying { get; private set; }
 
-		public void Play() { isPlaying = true; Engine.Print("[audio] " + Name(clip) + " play"); }
-		public void Stop() { isPlaying = false; Engine.Print("[audio] " + Name(clip) + " stop"); }
+		public void Play() { Engine.Print("[audio] " + Name(clip) + " play"); }
+		public void Stop() { Engine.Print("[audio] " + Name(clip) + " stop"); }
 		public void PlayOneShot(AudioClip clip) { Engine.Print("[audio] " + Name(clip) + " one-shot"); }
 
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1); }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
 		{
 			Engine.Print("[audio] " + Name(clip) + " at " + position + " volume " + Mathf.Fmt(volume, "F2"));

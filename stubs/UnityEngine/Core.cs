@@ -37,7 +37,6 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool activeSelf = true, keep, template;
 		public int layer;
-		public string tag = "Untagged";
 		public Transform transform { get; private set; }
 		public GameObject gameObject { get { return this; } }
 
@@ -114,17 +113,12 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
 		public T GetComponent<T>() where T : class { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T GetComponentInChildren<T>() where T : class { return go.GetComponentInChildren<T>(); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -523,7 +517,7 @@ namespace UnityEngine
 
 		static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
 		{
-			GameObject copy = new GameObject(source.name) { layer = source.layer, tag = source.tag, activeSelf = source.activeSelf };
+			GameObject copy = new GameObject(source.name) { layer = source.layer, activeSelf = source.activeSelf };
 			copy.transform.localPosition = source.transform.position;
 			copy.transform.localRotation = source.transform.localRotation;
 			copy.transform.localScale = source.transform.localScale;

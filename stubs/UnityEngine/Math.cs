@@ -10,19 +10,11 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
-        public float sqrMagnitude => x * x + y * y;
-        public float magnitude => (float)Math.Sqrt(x * x + y * y);
-
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-
-        public override string ToString() => "(" + Mathf.Fmt(x, "F1") + ", " + Mathf.Fmt(y, "F1") + ")";
     }
 
     public struct Vector3
@@ -44,7 +36,6 @@ namespace UnityEngine
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public static Vector3 Cross(Vector3 a, Vector3 b) =>
             new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 
         // Degrees between the two directions, 0..180; 0 if either is (nearly) zero.
@@ -210,24 +201,13 @@ namespace UnityEngine
         public const float Rad2Deg = (float)(180.0 / Math.PI);
 
         public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int i) => Math.Abs(i);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
-        public static float Sin(float f) => (float)Math.Sin(f);
-        public static float Cos(float f) => (float)Math.Cos(f);
         public static float Tan(float f) => (float)Math.Tan(f);
         public static float Floor(float f) => (float)Math.Floor(f);
         public static int FloorToInt(float f) => (int)Math.Floor(f);
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);   // Unity rounds .5 to even
-        public static float Min(float a, float b) => a < b ? a : b;
-        public static int Min(int a, int b) => a < b ? a : b;
-        public static float Max(float a, float b) => a > b ? a : b;
-        public static int Max(int a, int b) => a > b ? a : b;
-        public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-        public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static bool Approximately(float a, float b) =>
-            Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8);
 
         // Formats like Unity 4's Mono: 7 significant digits, halves away from zero, no "-0.0".
         internal static string Fmt(float v, string format)
@@ -240,15 +220,13 @@ namespace UnityEngine
     // One shared generator, seeded with 0 at start so runs repeat; setting seed reseeds it.
     public static class Random
     {
-        static int s_seed;
         static System.Random s_rng = new System.Random(0);
 
-        public static int seed { get => s_seed; set { s_seed = value; s_rng = new System.Random(value); } }
+        public static int seed { set { s_rng = new System.Random(value); } }
 
         // 0..1 with both ends included, as in Unity.
         public static float value => (float)(s_rng.Next() / (double)(int.MaxValue - 1));
         public static float Range(float min, float max) => min + (max - min) * value;
-        public static int Range(int min, int max) => max > min ? s_rng.Next(min, max) : min;
 
         public static Vector2 insideUnitCircle
         {
@@ -278,8 +256,8 @@ namespace UnityEngine
     {
         Vector3 m_origin, m_direction;
         public Ray(Vector3 origin, Vector3 direction) { m_origin = origin; m_direction = direction.normalized; }
-        public Vector3 origin { get => m_origin; set => m_origin = value; }
-        public Vector3 direction { get => m_direction; set => m_direction = value.normalized; }
+        public Vector3 origin => m_origin;
+        public Vector3 direction => m_direction;
         public Vector3 GetPoint(float distance) => m_origin + m_direction * distance;
     }
 
@@ -287,9 +265,7 @@ namespace UnityEngine
     {
         Vector3 m_center, m_extents;
         public Bounds(Vector3 center, Vector3 size) { m_center = center; m_extents = size * 0.5f; }
-        public Vector3 center { get => m_center; set => m_center = value; }
-        public Vector3 size { get => m_extents * 2; set => m_extents = value * 0.5f; }
-        public Vector3 extents { get => m_extents; set => m_extents = value; }
+        public Vector3 center => m_center;
         public Vector3 min => m_center - m_extents;
         public Vector3 max => m_center + m_extents;
     }

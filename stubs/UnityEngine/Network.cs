@@ -22,7 +22,6 @@ namespace UnityEngine
 	{
 		public double timestamp;
 		public NetworkPlayer sender;
-		public NetworkView networkView;
 	}
 
 	public static class MasterServer
@@ -38,7 +37,7 @@ namespace UnityEngine
 		{
 			Engine.Print("[net] rpc " + name + " to " + mode + " (" + Network.Join(args) + ")");
 			if (mode != RPCMode.All && mode != RPCMode.AllBuffered) return;
-			NetworkMessageInfo info = new NetworkMessageInfo { timestamp = Network.time, sender = Network.player, networkView = this };
+			NetworkMessageInfo info = new NetworkMessageInfo { timestamp = Network.time, sender = Network.player };
 			foreach (Component c in gameObject.components.ToArray())
 			{
 				bool takesInfo;
@@ -58,7 +57,6 @@ namespace UnityEngine
 		readonly List<object> values;
 		int next;
 		public bool isWriting { get; private set; }
-		public bool isReading { get { return !isWriting; } }
 
 		public void Serialize(ref bool value) { Value(ref value); }
 		public void Serialize(ref int value) { Value(ref value); }
@@ -73,13 +71,12 @@ namespace UnityEngine
 			else if (next < values.Count) value = (T)Network.Convert(values[next++], typeof(T));
 		}
 
-		// Engine's part (for the example):
-		public BitStream(bool writing, IList<object> values = null)
+		internal BitStream(bool writing, IList<object> values = null)
 		{
 			isWriting = writing;
 			this.values = values == null ? new List<object>() : values.ToList();
 		}
-		public List<object> Values { get { return values; } }
+		internal List<object> Values { get { return values; } }
 	}
 
 	public static class Network
@@ -127,7 +124,7 @@ namespace UnityEngine
 			foreach (GameObject g in Engine.Subtree(Engine.GameObjectOf(copy)))
 				foreach (Component c in g.components.ToArray())
 					if (c is MonoBehaviour && !c.destroyed)
-						Engine.Call(c, "OnNetworkInstantiate", new NetworkMessageInfo { timestamp = time, sender = sender, networkView = g.GetComponent<NetworkView>() });
+						Engine.Call(c, "OnNetworkInstantiate", new NetworkMessageInfo { timestamp = time, sender = sender });
 			return copy;
 		}
 
@@ -174,7 +171,7 @@ namespace UnityEngine
 		// The other side's RPC arriving: text args converted to the parameter types, called on every script of go that has the method.
 		public static void DeliverRPC(GameObject go, string method, string[] args)
 		{
-			NetworkMessageInfo info = new NetworkMessageInfo { timestamp = time, sender = other, networkView = go.GetComponent<NetworkView>() };
+			NetworkMessageInfo info = new NetworkMessageInfo { timestamp = time, sender = other };
 			bool found = false;
 			foreach (Component c in go.components.ToArray())
 			{
@@ -212,7 +209,7 @@ namespace UnityEngine
 
 		static void Serialize(GameObject go, BitStream stream, double timestamp, NetworkPlayer sender)
 		{
-			NetworkMessageInfo info = new NetworkMessageInfo { timestamp = timestamp, sender = sender, networkView = go.GetComponent<NetworkView>() };
+			NetworkMessageInfo info = new NetworkMessageInfo { timestamp = timestamp, sender = sender };
 			foreach (Component c in go.components.ToArray())
 				if (c is MonoBehaviour && !c.destroyed && Engine.FindMethod(c.GetType(), "OnSerializeNetworkView", 2) != null)
 					Engine.Call(c, "OnSerializeNetworkView", stream, info);

@@ -56,9 +56,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public float distance;
 		public Collider collider;
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public static class Physics
@@ -78,7 +76,6 @@ namespace UnityEngine
 					if (col == null || col.destroyed || !col.enabled || !Enter(ray, col.bounds, out t) || t > distance || t >= best) continue;
 					best = t;
 					hitInfo.collider = col;
-					hitInfo.distance = t;
 					hitInfo.point = ray.GetPoint(t);
 				}
 			}
@@ -112,8 +109,7 @@ namespace UnityEngine
 	{
 		public float fov = 60;
 		public float orthographicSize = 10;
-		float aspectSet = -1;
-		public float aspect { get { return aspectSet > 0 ? aspectSet : Screen.width / (float)Screen.height; } set { aspectSet = value; } }
+		public float aspect { get { return Screen.width / (float)Screen.height; } }
 
 		public static Camera main
 		{

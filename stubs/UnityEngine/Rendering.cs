@@ -6,8 +6,7 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		Color[] pixels;
-		public int width { get; private set; }
-		public int height { get; private set; }
+		readonly int width, height;
 		public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
 		public void Apply() { }
