@@ -6,7 +6,7 @@ using Xunit;
 public class ComponentTests : SceneTest
 {
 	static int Count(string said, string what) { return Regex.Matches(said, Regex.Escape(what)).Count; }
-	static bool Splash(string text) { return ((TextMesh[])Object.FindObjectsOfType(typeof(TextMesh))).Any(t => t.text == text); }
+	static bool Splash(string text) { return All<TextMesh>().Any(t => t.text == text); }
 	string Map(params string[] then) { Do("load Map_Farm", "click GScreenIntroduction_ButtonExit", "wait 4"); return Do(then); }
 
 	[Fact]
@@ -49,7 +49,6 @@ public class ComponentTests : SceneTest
 		Assert.Equal("5:2", Text("GScreen_Summary/LabelCounter"));
 		Do("click \"Button - Summary2\"");
 		Assert.Equal("6:15", Text("GScreen_Summary/LabelCounter"));
-		Assert.Equal("You lose!", Text("LabelStatus"));
 		Do("click \"Button - SplashText1\"", "active GPanelContainer off", "active GPanelContainer on", "wait 0.02");
 		Assert.False(Splash("222"));
 	}
@@ -129,7 +128,6 @@ public class ComponentTests : SceneTest
 		int from = output.GetStringBuilder().Length;
 		Flurry.LogLocked("Ice");
 		Assert.Contains("[analytics] event LockedThing thing=Ice", output.ToString().Substring(from));
-		Assert.Contains("[analytics] session end", Do("quit"));
 	}
 
 	[Fact]

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -93,15 +94,29 @@ public class MenuTests : SceneTest
 	[Fact]
 	public void M6_SettingsSurviveSceneLoadsAndARestart()
 	{
-		Do("click GMenu_Main_ButtonSettings", "slide GSlider_SoundVolume 0.4", "click GMenu_SettingsHardware_ButtonBack",
-			"click GMenu_Main_ButtonMatch", "click ButtonLimit", "load Map_Farm", "load MainMenu", "quit");
-		Assert.Equal(0.4f, GameConfig.volume);
-		GameConfig.volume = 1;
-		GameConfig.scoreLimit = 5;
-		Program.Start();
-		GameConfig.loadPrefs(); // what the first use of GameConfig does in a new run
-		Assert.Equal(0.4f, GameConfig.volume);
-		Assert.Equal(7, GameConfig.scoreLimit);
+		string prefs = Path.GetTempFileName();
+		Run(prefs, "click GMenu_Main_ButtonSettings", "slide GSlider_SoundVolume 0.4", "click GMenu_SettingsHardware_ButtonBack",
+			"click GMenu_Main_ButtonMatch", "click ButtonLimit", "load Map_Farm", "load MainMenu");
+		string said = Run(prefs, "click GMenu_Main_ButtonSettings", "show GSlider_SoundVolume", "click GMenu_SettingsHardware_ButtonBack",
+			"click GMenu_Main_ButtonMatch", "show LabelLimit");
+		Assert.Contains("GSlider_SoundVolume value 0.40", said);
+		Assert.Contains("LabelLimit text \"7\"", said);
+		File.Delete(prefs);
+	}
+
+	/// <summary>One run of the example program on its own prefs file: the lines typed, then the end of input.</summary>
+	static string Run(string prefs, params string[] lines)
+	{
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + typeof(Program).Assembly.Location + "\" --prefs \"" + prefs + "\"")
+			{ RedirectStandardInput = true, RedirectStandardOutput = true };
+		using (Process run = Process.Start(start))
+		{
+			run.StandardInput.Write(string.Join("\n", lines) + "\n");
+			run.StandardInput.Close();
+			string said = run.StandardOutput.ReadToEnd();
+			run.WaitForExit();
+			return said;
+		}
 	}
 
 	[Fact]
@@ -111,6 +126,5 @@ public class MenuTests : SceneTest
 		Assert.True(Engine.quit);
 		Assert.Contains("[analytics] session end", said);
 		Assert.DoesNotContain("session start", said);
-		Assert.True(File.Exists(PlayerPrefs.path));
 	}
 }

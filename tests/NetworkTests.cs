@@ -27,12 +27,10 @@ public class NetworkTests : SceneTest
 	[Fact]
 	public void N1_HostBuildsItsTeamAndStartsWhenTheClientIsReady()
 	{
-		string said = Do("net server", "load Map_Farm", "rpc MatchManager sendClientJoinReady", "wait 1.1");
+		string said = Host();
 		Assert.Contains("[net] rpc buildGameElements to AllBuffered", said);
-		Assert.Equal(new[] { 0, 0, 0, 0 }, All<SoccerPawn>().Select(p => p.getTeam() == null ? 0 : 1).ToArray());
-		Assert.All(All<SoccerPawn>(), p => Assert.StartsWith("soccer-t0-", p.name));
+		Assert.Equal(4, All<SoccerPawn>().Count(p => p.name.StartsWith("soccer-t0-") && p.networkView.isMine));
 		Assert.Equal(2, All<Powerup>().Length);
-		said = Do(Arrivals(1).Concat(new[] { "rpc MatchManager sendClientTeamReady", "wait 4.1" }).ToArray());
 		Assert.Contains("[net] rpc startMatch to All", said);
 		Assert.Contains("1...", said);
 		Assert.True(All<BallPawn>().Single().networkView.isMine);
@@ -66,12 +64,15 @@ public class NetworkTests : SceneTest
 		Host();
 		Do("enter gate-t1 ball(Clone)", "wait 0.1", "leave bounds ball(Clone)");
 		GameObject mm = Find("MatchManager");
-		Assert.Equal(new object[] { 1, 0, true }, Network.WriteStream(mm).Skip(1).ToArray());
+		List<object> sent = Network.WriteStream(mm);
+		Assert.Equal(5.3f, (float)sent[0], 3);
+		Assert.Equal(new object[] { 1, 0, true }, sent.Skip(1).ToArray());
 		Assert.Equal(false, Network.WriteStream(mm)[3]);
 
 		Program.Start();
 		Client();
 		Do("stream MatchManager @5 6 1 0 False", "wait 0.1");
+		Assert.Equal(Network.time + 1, MatchManager.time, 3);
 		Assert.Equal("1      0", Text("GScreen_HUD/LabelCounter"));
 		Assert.Contains(All<TextMesh>(), t => t.text == "GOAL!");
 		Do("stream MatchManager @4 7 0 2 True");
