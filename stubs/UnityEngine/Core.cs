@@ -107,11 +107,14 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Thrown when a script reaches through a destroyed component.</summary>
+	public class MissingReferenceException : Exception { public MissingReferenceException(string type) : base("The " + type + " has been destroyed.") { } }
+
 	public class Component : Object
 	{
 		internal GameObject go;
 		public GameObject gameObject { get { return go; } }
-		public Transform transform { get { return go.transform; } }
+		public Transform transform { get { Live(); return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
@@ -119,6 +122,7 @@ namespace UnityEngine
 		public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
 		public T GetComponent<T>() where T : class { return go.GetComponent<T>(); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
+		internal void Live() { if (destroyed) throw new MissingReferenceException(GetType().Name); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -164,9 +168,10 @@ namespace UnityEngine
 		internal bool awoken, started, enabledFlag = true;
 		public bool enabled
 		{
-			get { return enabledFlag; }
+			get { Live(); return enabledFlag; }
 			set
 			{
+				Live();
 				if (enabledFlag == value) return;
 				enabledFlag = value;
 				if (awoken && gameObject.activeInHierarchy) Engine.Call(this, value ? "OnEnable" : "OnDisable");
@@ -458,7 +463,7 @@ namespace UnityEngine
 			Behaviour b = c as Behaviour;
 			if (b == null) return;
 			if (!b.awoken) { b.awoken = true; Call(b, "Awake"); }
-			if (b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Call(b, "OnEnable");
+			if (!b.destroyed && b.enabled && b.gameObject.activeInHierarchy) Call(b, "OnEnable");
 		}
 
 		static void DestroyNow(Object o)
