@@ -151,10 +151,13 @@ public class AIController : MonoBehaviour
 	
 	protected void FixedUpdate()
 	{
-		// Drops the ball and restarts the sequence once the ball drifts beyond ballMaxDist.
-		if (focusBall) {
-      updateSoccerToBallVector();
-      if (v_soccerToBall.magnitude > ballMaxDist) {
+		// Drops the ball and restarts the sequence once the ball drifts beyond ballMaxDist or is
+		// destroyed by a goal or an out.
+		if ((object)focusBall != null) {
+      if (focusBall) {
+        updateSoccerToBallVector();
+      }
+      if (!focusBall || v_soccerToBall.magnitude > ballMaxDist) {
         b_soccerPawn.stopDrag(true);
         focusBall = null;
         switchState(State.noBall);

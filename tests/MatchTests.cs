@@ -72,6 +72,8 @@ public class MatchTests : SceneTest
 		Ball().transform.position = new Vector3(-3, 0.5f, 5);
 		Do("wait 1");
 		Assert.Equal(-3, At("soccer-t1-p0").x, 3);
+		Do("hit soccer-t1-p4 ball(Clone)", "wait 0.1", "enter gate-t1 ball(Clone)", "wait 2");
+		Assert.True(Upright("soccer-t1-p4"));
 	}
 
 	[Fact]
