@@ -52,9 +52,9 @@ public class CameraController : MonoBehaviour {
   }
   
   /// <summary>
-  /// The flash object is created by this component, so it is destroyed here too.
+  /// The flash object is created by this component, so it is destroyed with it too.
   /// </summary>
-  protected void OnDisable() {
+  protected void OnDestroy() {
     Destroy(b_flash);
   }
   

@@ -192,7 +192,7 @@ public class MatchTests : SceneTest
 		Assert.True(Physics.Raycast(view, out ground, float.MaxValue, 1 << 9) && ground.point.magnitude < 0.5f);
 		Do("tilt -0.4 0", "wait 1");
 		Assert.True(locked == At("Main Camera"));
-		Do("leave bounds ball(Clone)", "wait 0.1");
+		Do("active \"Main Camera\" off", "active \"Main Camera\" on", "leave bounds ball(Clone)", "wait 0.1");
 		Assert.NotEqual(locked, At("Main Camera"));
 		Assert.Contains("Flash drawn colour RGBA(1.000, 1.000, 1.000, 0.2", Do("show Flash"));
 	}
