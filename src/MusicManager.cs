@@ -16,6 +16,7 @@ public class MusicManager : MonoBehaviour {
 	}
 	
 	public void PlaySound(AudioClip clip, bool loop, float loopLength) {
+		StopCoroutine("loopAudio");
 		audio.Stop();
 		audio.clip = clip;
 		if (loop) 

@@ -17,6 +17,7 @@ public class ComponentTests : SceneTest
 		Assert.Contains("clip_Main stop", said);
 		Assert.DoesNotContain("one-shot", said);
 		Assert.Equal(1, Count(Map("wait 19.2"), "clip_Game one-shot"));
+		Assert.DoesNotContain("one-shot", Do("send MusicManager PlaySound clip_End", "wait 25"));
 	}
 
 	[Fact]
