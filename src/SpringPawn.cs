@@ -154,7 +154,7 @@ public class SpringPawn : MonoBehaviour, DragInterface
     protected virtual void FixedUpdate()
     {
         // evolui as variaÃ§Ãµes atÃ© ficar na posiÃ§Ã£o neutra
-        if (!isDragged && v_dynamicDev.x != 0 && v_dynamicDev.z != 0)
+        if (!isDragged && (v_dynamicDev.x != 0 || v_dynamicDev.z != 0))
         {
             // evolui
             v_dynamicDev += v_speed;

@@ -51,6 +51,8 @@ public class MatchTests : SceneTest
 		Assert.True(Upright("soccer-t0-p4"));
 		Assert.DoesNotContain("Stretch", Do("touch 1 soccer-t1-p4", "drag 1 1 1"));
 		Assert.True(Upright("soccer-t1-p4"));
+		Do("lift 1", "touch 0 soccer-t0-p4", "drag 0 1 0", "lift 0", "wait 2");
+		Assert.True(Upright("soccer-t0-p4"));
 	}
 
 	[Fact]
