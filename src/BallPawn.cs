@@ -107,7 +107,7 @@ public class BallPawn : MonoBehaviour
             Destroy(shadow.gameObject);
     }
 
-    // impÃµe a forÃ§a inicial da bola
+    // impõe a força inicial da bola
     public void setInitialVelocity()
     {
         b_rigidbody.velocity = getInitialVelocity();

@@ -18,7 +18,7 @@ public class GatePawn : MonoBehaviour
         {
             // Setting this also makes OnDisable play the goal effect instead of the destroy
             // effect.
-            ball.goalBall = true; // evitar colisÃ£o com outros Gates
+            ball.goalBall = true; // evitar colisão com outros Gates
 
             // call mm for all
             if( matchManager.isGameHost())

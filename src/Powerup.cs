@@ -37,7 +37,7 @@ public class Powerup : MonoBehaviour
     {
         // Any position other than p_initial means the power-up is hidden or animating, so it
         // cannot be collected.
-        if (transform.position != p_initial) // quer dizer que estÃ¡ escondido
+        if (transform.position != p_initial) // quer dizer que está escondido
             return;
 
         BallPawn ballPawn = collider.gameObject.GetComponent<BallPawn>();

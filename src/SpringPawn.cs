@@ -153,7 +153,7 @@ public class SpringPawn : MonoBehaviour, DragInterface
     
     protected virtual void FixedUpdate()
     {
-        // evolui as variaÃ§Ãµes atÃ© ficar na posiÃ§Ã£o neutra
+        // evolui as variações até ficar na posição neutra
         if (!isDragged && (v_dynamicDev.x != 0 || v_dynamicDev.z != 0))
         {
             // evolui
