@@ -89,15 +89,15 @@ public abstract class DragController : MonoBehaviour {
 			}
 		}
 		else {
-			RaycastHit goalieRaycast;
-			if (Physics.Raycast(ray, out soccerRaycast, float.MaxValue, 1 << layerGoalieHelper) &&
-			Physics.Raycast(ray, out goalieRaycast, float.MaxValue, 1 << layerSoccerHelper)) {
+			RaycastHit goalieRaycast, helperRaycast;
+			if (Physics.Raycast(ray, out goalieRaycast, float.MaxValue, 1 << layerGoalieHelper) &&
+			Physics.Raycast(ray, out helperRaycast, float.MaxValue, 1 << layerSoccerHelper)) {
 
-				GoalieController goalieController = soccerRaycast.collider.GetComponent<GoalieController>();
+				GoalieController goalieController = goalieRaycast.collider.GetComponent<GoalieController>();
 				if (allowDrag(goalieController)) {
 					
 					dragInfo.smoothPos = touchPos;
-					dragInfo.startPoint = goalieRaycast.point;
+					dragInfo.startPoint = helperRaycast.point;
 					dragInfo.startPoint.y = 0;
 					dragInfo.dragInterface = goalieController;
 					

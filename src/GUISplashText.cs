@@ -10,7 +10,7 @@ public class GUISplashText : MonoBehaviour {
 	/// <summary>
 	/// Counter that makes each spawned label's name unique.
 	/// </summary>
-	private int i = 0;	
+	private int labelCount = 0;	
 
 	public GUISplashText() {		
 	}
@@ -36,15 +36,15 @@ public class GUISplashText : MonoBehaviour {
 		if (gameObject.active){
 			GameObject container = GameObject.Find(containerName);
 			if (container != null){			
-				GameObject instance = Instantiate(PrefabSplashTextLabel) as GameObject;
-				instance.name = "SplashText" + i++;
-				instance.transform.parent = container.transform;
-				instance.transform.localPosition = Vector3.zero;	
-				instance.transform.localRotation = Quaternion.identity;
+				GameObject label = Instantiate(PrefabSplashTextLabel) as GameObject;
+				label.name = "SplashText" + labelCount++;
+				label.transform.parent = container.transform;
+				label.transform.localPosition = Vector3.zero;	
+				label.transform.localRotation = Quaternion.identity;
 				// Starts at zero scale so the tween below grows it into view.
-				instance.transform.localScale = Vector3.zero;
+				label.transform.localScale = Vector3.zero;
 				
-				TextMesh textMesh =  instance.GetComponentInChildren<TextMesh>();
+				TextMesh textMesh =  label.GetComponentInChildren<TextMesh>();
 				textMesh.text = text;
 							
 				textMesh.renderer.material.color = Color.white;
@@ -52,15 +52,15 @@ public class GUISplashText : MonoBehaviour {
 				// Mode 1 grows to triple size over a second, then shrinks back to zero starting
 				// one second in and destroys itself.
 				if (anim == 1){
-					iTween.ScaleTo(instance.gameObject, iTween.Hash("scale", new Vector3(3f, 3f, 1f), "time", 1, "delay",0.02f));
-					iTween.ScaleTo(instance.gameObject, iTween.Hash("scale", new Vector3(0f, 0f, 1f), "time", 1, "delay",1.0f,"oncomplete", "DestroySelf", "oncompletetarget", gameObject, "oncompleteparams", instance.gameObject));
+					iTween.ScaleTo(label.gameObject, iTween.Hash("scale", new Vector3(3f, 3f, 1f), "time", 1, "delay",0.02f));
+					iTween.ScaleTo(label.gameObject, iTween.Hash("scale", new Vector3(0f, 0f, 1f), "time", 1, "delay",1.0f,"oncomplete", "DestroySelf", "oncompletetarget", gameObject, "oncompleteparams", label.gameObject));
 				}
 				
 				// Mode 2 jumps straight to triple size, shakes for two seconds, then destroys
 				// itself; any other value leaves the label invisible and never removed.
 				if (anim == 2){
-					iTween.ScaleTo(instance.gameObject, iTween.Hash("scale", new Vector3(3f, 3f, 1f), "time", 0f, "delay",0.02f));
-					iTween.ShakePosition(instance.gameObject,  iTween.Hash("amount", new Vector3(1f,1f,1f), "time", 2f,"delay",0.02f,"oncomplete", "DestroySelf", "oncompletetarget", gameObject, "oncompleteparams", instance.gameObject));
+					iTween.ScaleTo(label.gameObject, iTween.Hash("scale", new Vector3(3f, 3f, 1f), "time", 0f, "delay",0.02f));
+					iTween.ShakePosition(label.gameObject,  iTween.Hash("amount", new Vector3(1f,1f,1f), "time", 2f,"delay",0.02f,"oncomplete", "DestroySelf", "oncompletetarget", gameObject, "oncompleteparams", label.gameObject));
 				}
 			}
 		}

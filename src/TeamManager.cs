@@ -156,7 +156,7 @@ public class TeamManager
 		{
 			if(spawn.name.IndexOf("soccer") < 0) continue;
 			
-			SoccerPawn closestSpawn = null;
+			SoccerPawn closestPawn = null;
 			float minDist = float.MaxValue;
 			foreach(SoccerPawn p in pawnsToAdd)
 			{
@@ -164,14 +164,14 @@ public class TeamManager
 				if(dist < minDist)
 				{
 					minDist = dist;
-					closestSpawn = p;
+					closestPawn = p;
 				}
 			}
 			
-			if(closestSpawn != null)
+			if(closestPawn != null)
 			{
-				closestSpawn.name = spawn.name.Replace("-todelete", string.Empty);
-				addSoccer(closestSpawn);
+				closestPawn.name = spawn.name.Replace("-todelete", string.Empty);
+				addSoccer(closestPawn);
 			}
 			else
 				Debug.LogWarning("Can't find related soccer for " + spawn);
