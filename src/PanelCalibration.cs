@@ -4,11 +4,11 @@ using System.Collections.Generic;
 public class PanelCalibration : MonoBehaviour {
 	public UILabel 	Label;
 
-	private float 	thisTime;
+	private float 	startTime;
 	
-	private float 	sampleRate;
-	private float 	nextRate;
-	private float 	maxRate;
+	private float 	sampleInterval;
+	private float 	nextSampleTime;
+	private float 	endTime;
 	
 	private List<float> ax;
 	private List<float> ay;
@@ -26,16 +26,16 @@ public class PanelCalibration : MonoBehaviour {
 	/// Samples the accelerometer every half second for five seconds from enabling.
 	/// </summary>
 	void StartCalibration () {
-		sampleRate 	= 0.5f;
-		nextRate 	= Time.time;
-		maxRate 	= nextRate + 5f;
+		sampleInterval 	= 0.5f;
+		nextSampleTime 	= Time.time;
+		endTime 	= nextSampleTime + 5f;
 		
 		ax = new List<float>();
 		ay = new List<float>();
 
 		readState = true;
 		
-		thisTime = Time.time;
+		startTime = Time.time;
 	}
 	
 	void Update () {
@@ -47,16 +47,16 @@ public class PanelCalibration : MonoBehaviour {
 
 	void ReadData(){
 		
-		if(Time.time > nextRate){
+		if(Time.time > nextSampleTime){
 			
-			nextRate = Time.time + sampleRate;
+			nextSampleTime = Time.time + sampleInterval;
 			
 			ax.Add(Input.acceleration.x);
 			ay.Add(Input.acceleration.y);
 
 			// Seconds left for the countdown label, e.g. the first sample taken at start shows 5
 			// minus (0.5 minus 1), floored to 5.
-			float rest = 5.0f - (nextRate - 1 - thisTime);
+			float rest = 5.0f - (nextSampleTime - 1 - startTime);
 
 			rest = Mathf.Floor(rest);
 			
@@ -66,7 +66,7 @@ public class PanelCalibration : MonoBehaviour {
 		
 		// Once the next sample would land past the window, the averages become the calibration and
 		// the panel hides itself.
-		if (nextRate > maxRate){
+		if (nextSampleTime > endTime){
 			averagex = GetAverage(ax);
 			averagey = GetAverage(ay);
 			
