@@ -42,10 +42,10 @@ public class AIController : MonoBehaviour
 
   protected float shootForce = 1.0f;
 
-  protected float soccerShootAnlgeErr = 0.05f;
+  protected float soccerShootAngleErr = 0.05f;
   protected float soccerShootForceErr = 0.005f;
 
-  protected float goalieShootAnlgeErr = 0.3f;
+  protected float goalieShootAngleErr = 0.3f;
   protected float goalieShootForceErr = 0.015f;
   
   public List<GameObject> likedControllers = new List<GameObject>();
@@ -58,10 +58,10 @@ public class AIController : MonoBehaviour
     // Aim helper makes the accepted angle error six times smaller and the accepted force error
     // three times smaller. For a soccer pawn, 0.05 becomes about 0.0083.
     if(GameConfig.aimHelper) {
-      soccerShootAnlgeErr /= 6;
+      soccerShootAngleErr /= 6;
       soccerShootForceErr /= 3;
       
-      goalieShootAnlgeErr /= 6;
+      goalieShootAngleErr /= 6;
       goalieShootForceErr /= 3;
     }
 		
@@ -296,10 +296,10 @@ public class AIController : MonoBehaviour
 	  
 	  float dot = Vector3.Dot(target, ballSoccer);
   
-    float anlgeErr = (isGoalie ? goalieShootAnlgeErr : soccerShootAnlgeErr);
+    float angleErr = (isGoalie ? goalieShootAngleErr : soccerShootAngleErr);
     float forceErr = (isGoalie ? goalieShootForceErr : soccerShootForceErr);
 
-	  bool ret = (dot > 1 - anlgeErr && dot < 1 + anlgeErr
+	  bool ret = (dot > 1 - angleErr && dot < 1 + angleErr
 	  && devMag > shootForce - forceErr && devMag < shootForce + forceErr);
 	  return ret;
 	}
