@@ -77,7 +77,7 @@ public class DialogBox : MonoBehaviour {
   /// callback runs.
   /// </summary>
   public void OnClickEvent(GameObject go) {	
-	  Destroy(go.transform.parent.parent.transform.gameObject);
+	  Destroy(go.transform.parent.parent.gameObject);
 	  
 	  if (go.name == "ScreenDialogBox_ButtonAllow" && DBAllow != null) {
       DBAllow();

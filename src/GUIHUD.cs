@@ -35,7 +35,7 @@ public class GUIHUD : MonoBehaviour {
 			// From 60 seconds on, minutes split off, e.g. 60 gives 1 and 0, shown as "01:00", and
 			// 135 gives 2 and 15, shown as "02:15".
 			if (localSec >= localMinConst) {
-				localMin = (uint)Mathf.Floor(localSec/localMinConst);
+				localMin = localSec/localMinConst;
 				localSec -= localMin*localMinConst;
 			}
 

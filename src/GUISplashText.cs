@@ -52,15 +52,15 @@ public class GUISplashText : MonoBehaviour {
 				// Mode 1 grows to triple size over a second, then shrinks back to zero starting
 				// one second in and destroys itself.
 				if (anim == 1){
-					iTween.ScaleTo(label.gameObject, iTween.Hash("scale", new Vector3(3f, 3f, 1f), "time", 1, "delay",0.02f));
-					iTween.ScaleTo(label.gameObject, iTween.Hash("scale", new Vector3(0f, 0f, 1f), "time", 1, "delay",1.0f,"oncomplete", "DestroySelf", "oncompletetarget", gameObject, "oncompleteparams", label.gameObject));
+					iTween.ScaleTo(label, iTween.Hash("scale", new Vector3(3f, 3f, 1f), "time", 1, "delay",0.02f));
+					iTween.ScaleTo(label, iTween.Hash("scale", new Vector3(0f, 0f, 1f), "time", 1, "delay",1.0f,"oncomplete", "DestroySelf", "oncompletetarget", gameObject, "oncompleteparams", label));
 				}
 				
 				// Mode 2 jumps straight to triple size, shakes for two seconds, then destroys
 				// itself; any other value leaves the label invisible and never removed.
 				if (anim == 2){
-					iTween.ScaleTo(label.gameObject, iTween.Hash("scale", new Vector3(3f, 3f, 1f), "time", 0f, "delay",0.02f));
-					iTween.ShakePosition(label.gameObject,  iTween.Hash("amount", new Vector3(1f,1f,1f), "time", 2f,"delay",0.02f,"oncomplete", "DestroySelf", "oncompletetarget", gameObject, "oncompleteparams", label.gameObject));
+					iTween.ScaleTo(label, iTween.Hash("scale", new Vector3(3f, 3f, 1f), "time", 0f, "delay",0.02f));
+					iTween.ShakePosition(label,  iTween.Hash("amount", new Vector3(1f,1f,1f), "time", 2f,"delay",0.02f,"oncomplete", "DestroySelf", "oncompletetarget", gameObject, "oncompleteparams", label));
 				}
 			}
 		}

@@ -24,7 +24,7 @@ public class LightningBolt : MonoBehaviour {
 		
 		b_particleEmitter = GetComponent<ParticleEmitter>();
 		noise = new Perlin ();
-		oneOverZigs = 1f / (float)zigs;
+		oneOverZigs = 1f / zigs;
         b_particleEmitter.emit = false;
 		// Emits zigs particles once and keeps the array. Update then repositions those same
 		// particles instead of emitting new ones.
@@ -74,11 +74,11 @@ public class LightningBolt : MonoBehaviour {
 		
 		for (int i=0; i < particles.Length; i++)
 		{
-			Vector3 position = Vector3.Lerp(this.transform.position, target, oneOverZigs * (float)i);	
+			Vector3 position = Vector3.Lerp(this.transform.position, target, oneOverZigs * i);	
 			Vector3 offset = new Vector3(noise.Noise(timex + position.x, timex + position.y, timex + position.z), noise.Noise(timey + position.x, timey + position.y, timey + position.z), noise.Noise(timez + position.x, timez + position.y, timez + position.z));
 			// The noise offset grows along the bolt from zero at the start to the full scale at
 			// the target end.
-			position += (offset * scale * ((float)i * oneOverZigs));
+			position += (offset * scale * (i * oneOverZigs));
 			
 			particles[i].position = position;
 			particles[i].color = Color.white;

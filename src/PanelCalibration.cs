@@ -60,7 +60,7 @@ public class PanelCalibration : MonoBehaviour {
 
 			rest = Mathf.Floor(rest);
 			
-			Label.text = Localization.instance.Get("Wait").ToString() + rest.ToString();
+			Label.text = Localization.instance.Get("Wait") + rest.ToString();
 
 		}
 		

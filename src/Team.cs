@@ -181,12 +181,12 @@ public class Team
 				if(maleTransform.childCount > 1)
 				{
 					Transform armHead = maleTransform.GetChild(1);
-					MeshRenderer armHeadMesh = armHead.GetComponent<MeshRenderer>() as MeshRenderer;
+					MeshRenderer armHeadMesh = armHead.GetComponent<MeshRenderer>();
 					Renderer armHeadRenderer = armHeadMesh.renderer;
 					if(armHeadRenderer) armHeadRenderer.material = material;
 				}
 				// Team 1 figures are turned to face the other end.
-				if(teamID == 1) maleTransform.transform.rotation = Quaternion.AngleAxis(180,Vector3.up);
+				if(teamID == 1) maleTransform.rotation = Quaternion.AngleAxis(180,Vector3.up);
 			}
 			
 			if(soccerPawn.name.IndexOf("p4") >= 0)
@@ -203,7 +203,7 @@ public class Team
 			}
 			else if(soccerPawn.name.IndexOf("p0") >= 0 && (soccerPawn.GetComponent<AIController>() != null))
 			{
-				((AIController)soccerPawn.GetComponent<AIController>()).isGoalie = true;
+				soccerPawn.GetComponent<AIController>().isGoalie = true;
 			}
 		}
 		else
@@ -229,7 +229,7 @@ public class Team
 		Dictionary<string, List<string>> soccerRelations = getSoccerAIRelations();
 		foreach(SoccerPawn soccer in soccers)
 		{
-			AIController aiController =	soccer.gameObject.GetComponent<AIController>() as AIController;
+			AIController aiController =	soccer.gameObject.GetComponent<AIController>();
 			List<string> liked = null;
 			if(soccerRelations.TryGetValue(soccer.name, out liked))
 			{
