@@ -299,8 +299,7 @@ public class AIController : MonoBehaviour
     float angleErr = (isGoalie ? goalieShootAngleErr : soccerShootAngleErr);
     float forceErr = (isGoalie ? goalieShootForceErr : soccerShootForceErr);
 
-	  bool ret = (dot > 1 - angleErr && dot < 1 + angleErr
+	  return (dot > 1 - angleErr && dot < 1 + angleErr
 	  && devMag > shootForce - forceErr && devMag < shootForce + forceErr);
-	  return ret;
 	}
 }

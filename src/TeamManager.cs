@@ -77,8 +77,7 @@ public class TeamManager
 	
 	public int getMaxScore()
 	{
-		int max = teams[0].score > teams[1].score ? teams[0].score : teams[1].score;
-		return max;
+		return teams[0].score > teams[1].score ? teams[0].score : teams[1].score;
 	}
 	
 	public MatchManager getMatchManager()
