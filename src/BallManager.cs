@@ -87,9 +87,7 @@ public class BallManager
       newBallGO = (GameObject)Object.Instantiate(matchManager.prefabBall, pos, matchManager.prefabBall.transform.rotation);
 
     //ball summon
-    BallPawn newBallPawn = newBallGO.GetComponent<BallPawn>();
-
-    return newBallPawn;
+    return newBallGO.GetComponent<BallPawn>();
   }
 
   public void instantiateBallAtNeutral()
