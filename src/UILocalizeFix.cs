@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Localization is an alternative way to set text. SetActive to the specified Label the contents of the localization file matching its key.
+/// Localization is an alternative way to set text. Set to the specified Label the contents of the localization file matching its key.
 /// </summary>
 
 [AddComponentMenu("NGUI/UI/Localize")]
